@@ -1,0 +1,114 @@
+using UnityEngine;
+
+public class GameMap : MonoBehaviour {
+	public MainBoard mainBoard;
+	public MapHeader prefabMapHeader;
+	public MapTile prefabMapTile;
+	public GameObject found_mapButton;
+	public GameObject levelFooter;
+	public float topBound;
+	public float bottomBound;
+	public MapButton currentMapButton;
+	private float counterSec;
+		
+	void Awake () { 
+		mainBoard = GameObject.Find("mainBoard").GetComponent<MainBoard>();
+		int totalTilesPerRank = 32;
+		
+		int selectedTiles = 8;
+		float selectedTilesFloat = 8.0f;
+		int totalRanks = totalTilesPerRank * selectedTiles;
+		totalRanks = (int)mainBoard.getLevelsUnlocked();
+		if (totalRanks <= totalTilesPerRank) {
+			totalRanks = (mainBoard.getRankIndex(totalRanks) + 1) * totalTilesPerRank + 1;
+		} else {
+			int quotient = Mathf.FloorToInt((totalRanks - 1) / totalTilesPerRank);
+			totalRanks = (quotient + 1) * totalTilesPerRank + 1;
+		}
+		
+		int totalSlides = Mathf.CeilToInt(totalRanks / selectedTilesFloat);
+		int currentSelectedTiles = Mathf.FloorToInt(totalTilesPerRank / selectedTilesFloat );
+	
+	
+		int currentRank = 1;
+		int m_mapButtonNumber = 1;
+		float xPosition = -2.5f;
+		bottomBound = xPosition + 2.5f;
+		int i = currentSelectedTiles;
+		MapHeader curMapHeader = null;
+		MapButton prevMapButton = null;
+		for (int tile=0; tile<totalSlides; tile++ ) {
+			if (i == currentSelectedTiles) {
+				if (currentRank <= 9) {
+					xPosition -= 0.82f;
+					Vector3 headerPosition = new Vector3(0.0f, xPosition, -0.5f);
+					curMapHeader = Instantiate(prefabMapHeader, headerPosition, Quaternion.identity) as MapHeader;
+					curMapHeader.rankNumber = currentRank;
+					xPosition+=2.08f;
+					currentRank++;
+					i = 0;				
+				}
+			}
+			
+			Vector3 tilePosition = new Vector3(0.0f, xPosition, -0.1f);
+			MapTile mapTile = Instantiate(prefabMapTile, tilePosition, Quaternion.identity) as MapTile;
+			mapTile.gameMap = this;
+			mapTile.rankNumber = curMapHeader.rankNumber;
+			for (int mapButtonIndex=0; mapButtonIndex<mapTile.mapButtons.Length; mapButtonIndex++ ) {
+				MapButton mapButton = mapTile.mapButtons[mapButtonIndex];
+				mapButton.name = "mapButton"+ m_mapButtonNumber;
+				mapButton.gameMap = this;
+				mapButton.levelNumber = m_mapButtonNumber;
+				if (mainBoard.gameData.levelIsUnLocked.Count >m_mapButtonNumber) {
+					mapButton.isUnLocked = mainBoard.gameData.levelIsUnLocked[m_mapButtonNumber];	
+				} else {
+					mapButton.isUnLocked = false;
+				}
+				
+				if (prevMapButton != null) {
+					if (prevMapButton.isUnLocked && !mapButton.isUnLocked) {
+						currentMapButton = prevMapButton;
+					} 
+				}
+				prevMapButton = mapButton;
+				
+				m_mapButtonNumber++;	
+			}
+			i++;	
+			xPosition+=5.0f;	
+		}
+		
+		levelFooter.transform.position = new Vector3(0.0f, xPosition-2.5f, -0.1f);
+		topBound = xPosition-5.5f;
+	}
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		unlockLevel();
+		if (mainBoard.doShowLevelInfo != -1) {
+			if (found_mapButton == null || counterSec > 2.0f) {
+				mainBoard.selectedLevel = mainBoard.doShowLevelInfo;
+				mainBoard.mainPopups.clickButton("mapButton");
+				mainBoard.doShowLevelInfo = -1;	
+			}
+		}
+		counterSec+= (1.0f) * Time.deltaTime;
+	}
+	
+	private void unlockLevel() {
+		if (mainBoard.doUnlockLevel != -1) {
+			found_mapButton = GameObject.Find ("mapButton" +mainBoard.doUnlockLevel);
+			if (found_mapButton != null) {
+				found_mapButton.GetComponent<MapButton>().lockSprites.SetActive(true);
+				found_mapButton.GetComponent<MapButton>().lockSprites.GetComponent<Animator>().enabled = true;
+				
+				mainBoard.startPlaySfx(mainBoard.audioSfxLevelUnlock);
+			}
+			mainBoard.doUnlockLevel = -1;
+		}
+	}
+}
