@@ -328,6 +328,15 @@ public class MainPopups : MonoBehaviour {
 			closeDialog(activePopup);
 			openDialog(popupAbout);
 			break;
+		case "btnMuteSound":
+			popupSettings.GetComponent<PopupSettings>().muteSound = !popupSettings.GetComponent<PopupSettings>().muteSound;
+			break;
+		case "btnMuteVibration":
+			popupSettings.GetComponent<PopupSettings>().muteVibration = !popupSettings.GetComponent<PopupSettings>().muteVibration;
+			break;
+		case "btnSaveSettings":
+			popupSettings.GetComponent<PopupSettings>().saveSettings();
+			break;
 		case "btnMail2Us":
 			closeDialog(activePopup);
 			Application.OpenURL("mailto:support@game.example");
@@ -343,6 +352,9 @@ public class MainPopups : MonoBehaviour {
 		default:
 			if (p_buttonName.Contains("changeTo")) {
 				mainBoard.activeWeapon.startChangeSide(p_buttonName);
+			}
+			if (p_buttonName.StartsWith("btnLang")) {
+				popupSettings.GetComponent<PopupSettings>().langIndex = int.Parse(p_buttonName.Replace("btnLang", string.Empty));
 			}
 			if (p_buttonName.StartsWith("mapButton")) {
 				clickButton("openLevelInfo");
