@@ -89,7 +89,8 @@ public static class Host
 		foreach (GameObject l_go in EngineDriver.liveObjects) {
 			if (l_camera == null || l_go.name != p_name || !l_go.activeInHierarchy) continue;
 			Vector3 l_point = l_camera.WorldToScreenPoint(l_go.transform.position);
-			if (EngineDriver.pick(l_point) != l_go) continue;
+			bool l_onScreen = l_point.x >= 0 && l_point.x <= Screen.width && l_point.y >= 0 && l_point.y <= Screen.height;
+			if (!l_onScreen || EngineDriver.pick(l_point) != l_go) continue;
 			press(l_point, 1);
 			release(l_point);
 			frames(settleFrames);
