@@ -142,7 +142,8 @@ public static class Host
 			+ ", bomb " + l_player.weaponBomb + ", bombSame " + l_player.weaponBombSame + ", bombAll " + l_player.weaponBombAll);
 		switch (Application.loadedLevelName) {
 		case "scene_home":
-			l_screen.AppendLine("home: " + texts(GameObject.Find("homeScreen")));
+			Sprite l_facebook = GameObject.Find("btnConnect2FB").GetComponent<SpriteRenderer>().sprite;
+			l_screen.AppendLine("home: " + texts(GameObject.Find("homeScreen")) + " | btnConnect2FB shows " + (l_facebook != null ? l_facebook.name : "nothing"));
 			break;
 		case "scene_map":
 			l_screen.AppendLine(map());

@@ -261,7 +261,7 @@ public static class Scenes
 		l_popups.popupLostGame = popup(l_go, "popupLostGame", -1, "textLostGame", "You Lose", "btnRestart", "btnEndGame");
 		l_popups.popupChangeSide = popup(l_go, "popupChangeSide", -1, "textChooseSide", "Choose a side", "backButton");
 		buttons(l_popups.popupChangeSide, 0, "changeTo1", "changeTo2", "changeTo3", "changeTo4", "changeTo5", "changeTo6");
-		l_popups.popupAbout = popup(l_go, "popupAbout", -1, "textSettings", "About", "btnMail2Us", "btnOpenFBPage", "btnOpenWebsite", "backButton");
+		l_popups.popupAbout = popup(l_go, "popupAbout", -1, null, null, "btnMail2Us", "btnOpenFBPage", "btnOpenWebsite", "backButton");
 		l_popups.popupOutOfLife = popup(l_go, "popupOutOfLife", -3, "textOutOfLife", "Out of life", "backButton");
 		l_popups.popupWeaponLocked = popup(l_go, "popupWeaponLocked", -3, "textWeaponLocked", "Weapon locked", "backButton");
 		l_popups.popupOutOfCoin = popup(l_go, "popupOutOfCoin", -4, "textOutOfCoin", "Out of coins", "backButton");

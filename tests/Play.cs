@@ -40,6 +40,7 @@ public static class Play
 	public static void run(params string[] p_commands)
 	{
 		foreach (string l_command in p_commands) Assert.Equal(string.Empty, Host.run(l_command));
+		Assert.Empty(EngineDriver.exceptions);
 	}
 
 	// from home: the map, the level's button, its start button

@@ -16,7 +16,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; } = string.Empty;
-		public static int loadedLevel => EngineDriver.sceneIndex(loadedLevelName);
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
 		public static SystemLanguage systemLanguage

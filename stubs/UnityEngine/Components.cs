@@ -199,7 +199,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) => m_parameters[name] = value;
 		public bool GetBool(string name) => m_parameters.TryGetValue(name, out object l_value) && (bool)l_value;
 		public void SetInteger(string name, int value) => m_parameters[name] = value;
-		public int GetInteger(string name) => m_parameters.TryGetValue(name, out object l_value) ? (int)l_value : 0;
 	}
 }
 

@@ -63,16 +63,6 @@ namespace UnityEngine
 			s_clips[p_name] = new Clip { name = p_name, length = p_length, holdBool = p_holdBool, events = l_events };
 		}
 
-		// builds objects without waking them: prefabs, and the scene builders' objects
-		public static T build<T>(Func<T> p_builder)
-		{
-			s_building++;
-			try {
-				return p_builder();
-			} finally {
-				s_building--;
-			}
-		}
 
 		// a prefab is an asset: not in the scene, never found or updated, kept across loads
 		public static void markPrefab(GameObject p_prefab)
@@ -162,7 +152,12 @@ namespace UnityEngine
 			s_objects.RemoveAll(o => o.m_destroyed);
 			Application.loadedLevelName = p_name;
 			int l_first = s_objects.Count;
-			build<object>(() => { l_builder(); return null; });
+			s_building++;
+			try {
+				l_builder();
+			} finally {
+				s_building--;
+			}
 			List<GameObject> l_built = s_objects.GetRange(l_first, s_objects.Count - l_first);
 			foreach (GameObject l_go in l_built) {
 				if (!l_go.m_destroyed && !l_go.m_isAsset && l_go.activeInHierarchy) wakeObject(l_go);
