@@ -331,8 +331,8 @@ public static class Scenes
 		GameObject l_google = popup(l_go, "popupGoogle", -1, "textLeaderboard", "Leaderboard", "btnOpenLeaderboard", "btnOpenAchiements", "backButton");
 		PopupGoogle l_popupGoogle = add<PopupGoogle>(l_google);
 		l_popupGoogle.mainPopup = l_popups;
-		l_popupGoogle.buttonLeaderboard = GameObjectIn(l_google, "btnOpenLeaderboard");
-		l_popupGoogle.buttonAchiements = GameObjectIn(l_google, "btnOpenAchiements");
+		l_popupGoogle.buttonLeaderboard = childNamed(l_google, "btnOpenLeaderboard");
+		l_popupGoogle.buttonAchiements = childNamed(l_google, "btnOpenAchiements");
 		l_popups.popupGoogle = l_google;
 
 		// the tutorial pictures are buttons themselves: a tap goes on
@@ -379,7 +379,7 @@ public static class Scenes
 		return l_popups;
 	}
 
-	static GameObject GameObjectIn(GameObject p_parent, string p_name)
+	static GameObject childNamed(GameObject p_parent, string p_name)
 	{
 		foreach (Transform l_child in childrenOf(p_parent)) {
 			if (l_child.name == p_name) return l_child.gameObject;

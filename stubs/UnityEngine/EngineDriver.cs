@@ -254,7 +254,7 @@ namespace UnityEngine
 				MonoBehaviour l_owner = l_coroutine.owner;
 				if (l_owner.m_destroyed || !l_owner.gameObject.activeInHierarchy) {
 					l_coroutine.isDone = true;
-				} else if (l_coroutine.yieldFrame < Time.frameCount && (l_coroutine.waitFor == null || l_coroutine.waitFor.isDone)) {
+				} else if (l_coroutine.yieldFrame < Time.frameCount) {
 					l_coroutine.step();
 				}
 			}

@@ -165,9 +165,8 @@ namespace UnityEngine
 		internal IEnumerator routine;
 		internal bool isDone;
 		internal int yieldFrame;
-		internal Coroutine waitFor;
 
-		// runs the routine up to its next yield; null waits one frame, a Coroutine waits for it to end
+		// runs the routine up to its next yield, which waits one frame
 		internal void step()
 		{
 			bool l_more;
@@ -178,7 +177,6 @@ namespace UnityEngine
 				l_more = false;
 			}
 			isDone = !l_more;
-			waitFor = l_more ? routine.Current as Coroutine : null;
 			yieldFrame = Time.frameCount;
 		}
 	}
