@@ -68,24 +68,16 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	[Serializable]
 	public sealed class ObscuredString
 	{
-		readonly char m_key;
-		readonly char[] m_hidden;
+		readonly int m_key;
+		readonly int[] m_hidden;
 
 		ObscuredString(string p_value)
 		{
-			m_key = (char)ObscuredKey.next();
-			m_hidden = p_value.ToCharArray();
-			for (int i = 0; i < m_hidden.Length; i++) m_hidden[i] ^= m_key;
+			m_key = ObscuredKey.next();
+			m_hidden = Array.ConvertAll(p_value.ToCharArray(), c => c ^ m_key);
 		}
 
-		string value
-		{
-			get {
-				char[] l_plain = (char[])m_hidden.Clone();
-				for (int i = 0; i < l_plain.Length; i++) l_plain[i] ^= m_key;
-				return new string(l_plain);
-			}
-		}
+		string value => new string(Array.ConvertAll(m_hidden, h => (char)(h ^ m_key)));
 
 		public static implicit operator ObscuredString(string p_value) => p_value == null ? null : new ObscuredString(p_value);
 		public static implicit operator string(ObscuredString p_value) => p_value?.value;
