@@ -125,9 +125,9 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void aCoinPaysACoinForEachDestroyedDiceBesideIt()
+	public void aCoinPaysACoinForEachDestroyedDiceBesideItAndTheLastGroupWinsOnceTheCoinsHaveLanded()
 	{
-		GameBoard l_board = emptyBoard();
+		GameBoard l_board = emptyBoard(5);
 		ItemCoin l_coin = UnityEngine.Object.Instantiate(l_board.prefabItemCoin, Scenes.cellPosition(3, 2), Quaternion.identity);
 		l_coin.gameBoard = l_board;
 		l_board.items.Add(l_coin);
@@ -137,6 +137,7 @@ public class RulesTests
 		Host.wait(8);
 		Assert.Equal(303, (int)Play.mainBoard.playerData.totalCoin);
 		Assert.Empty(l_board.items);
+		Assert.True(Play.isOpen("popupWonGame"));
 	}
 
 	[Fact]

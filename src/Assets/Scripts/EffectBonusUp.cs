@@ -15,9 +15,13 @@ public class EffectBonusUp : MonoBehaviour {
 		switch (bonusType) {
 		case "coinUp":
 			flyDestination = mainBoard.mainPopups.flyDestinationCoin;
+			mainBoard.coinList.Add(gameObject);
+			mainBoard.mainPopups.showSlide(mainBoard.mainPopups.slideCoinUp);
 			break;
 		case "heartUp":
 			flyDestination = mainBoard.mainPopups.flyDestinationHeart;
+			mainBoard.heartList.Add(gameObject);
+			mainBoard.mainPopups.showSlide(mainBoard.mainPopups.slideHealthUp);
 			break;
 		case "bombUp":
 			flyDestination = mainBoard.mainPopups.flyDestinationBombAround;
@@ -75,6 +79,8 @@ public class EffectBonusUp : MonoBehaviour {
 			break;
 		}
 		mainBoard.bonusList.Remove(gameObject);
+		mainBoard.coinList.Remove(gameObject);
+		mainBoard.heartList.Remove(gameObject);
 		Destroy(gameObject);
 	}
 }

@@ -478,7 +478,7 @@ public class GameBoard : MonoBehaviour {
 
         mainBoard.lastScore = gameScore;
 
-        if (mainBoard.coinList.Count > 0 || mainBoard.heartList.Count > 0) {
+        if (mainBoard.coinList.Count > 0 || mainBoard.heartList.Count > 0 || mainBoard.bonusList.Count > 0) {
         } else if (!mainBoard.isWon && getTotalTarget() == 0 && dicesMarkedAsDestroy.Count == 0) {
             mainBoard.isWon = true;
 
