@@ -95,6 +95,17 @@ public class JobTests
 	[Fact]
 	public void job05_startingALevelCostsALifeAndUnlocksItsWeapon()
 	{
+		Play.unlockTo(6);
+		Play.openLevel(6);
+		Assert.Equal(3, (int)Play.mainBoard.playerData.weaponSwapSide);
+		Assert.Contains("popup popupItemUnlock:", Play.screen);
+		Play.mainBoard.playerData.weaponSwapSide = 6;
+		Play.run("click backButton");
+		Play.closeTutors();
+		Play.run("key escape", "click btnEndGame", "wait 1", "click mapButton6", "click btnStartGame", "wait 1");
+		Assert.Equal(6, (int)Play.mainBoard.playerData.weaponSwapSide);
+		Assert.DoesNotContain("popup popupItemUnlock:", Play.screen);
+
 		Play.unlockTo(33);
 		Play.openLevel(33);
 		Assert.Equal("scene_game", Application.loadedLevelName);

@@ -703,7 +703,7 @@ public class MainBoard : MonoBehaviour
 		gameBoard.isShownOutOfMove = false;
 	}
 	public void checkAndUnlockItem(){
-		if(selectedLevel == unlockAt_sideChanger){
+		if(selectedLevel == unlockAt_sideChanger && playerData.weaponSwapSide == -1){
 			playerData.weaponSwapSide = 3;
 			mainPopups.showUnlockItem("swapSideUp");
 		}
