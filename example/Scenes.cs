@@ -271,6 +271,7 @@ public static class Scenes
 		l_popupRankUp.mainPopups = l_popups;
 		l_popupRankUp.rankSprite = obj("rankSprite", l_rankUp);
 		add<SpriteRenderer>(l_popupRankUp.rankSprite);
+		l_popupRankUp.textNewRank = add<TextMesh>(obj("textNewRank", l_rankUp, 0, 1f, -0.1f));
 		l_popups.popupRankUp = l_rankUp;
 
 		GameObject l_won = withAnimation(popup(l_go, "popupWonGame", -1, "textLevelCompleted", "Level completed", "btnNextLevel", "btnRestart"));

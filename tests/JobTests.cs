@@ -73,6 +73,16 @@ public class JobTests
 		float l_cameraY = Camera.main.transform.position.y;
 		Play.run("swipe 3 4 up");
 		Assert.True(Camera.main.transform.position.y < l_cameraY);
+
+		Play.unlockTo(32);
+		Play.openLevel(32);
+		Play.closeTutors();
+		Play.board.addScore((float)Play.mainBoard.levelTargetScore[32]);
+		Play.run("wait 3", "click btnNextLevel", "wait 1");
+		Assert.Contains("popup popupRankUp: textYouBecome \"You got new rank\" | textNewRank \"Dice Dropper\"", Play.screen);
+		Play.run("wait 2");
+		Assert.False(Play.isOpen("popupRankUp"));
+		Assert.Contains("textLevelName \"Level 33\"", Play.screen);
 	}
 
 	[Fact]
@@ -161,6 +171,7 @@ public class JobTests
 
 		Play.run("click btnNextLevel", "wait 3");
 		Assert.Contains("2:current (unlocking)", Play.screen);
+		Assert.DoesNotContain("popupRankUp", Play.screen);
 		Assert.Contains("textLevelName \"Level 2\"", Play.screen);
 	}
 

@@ -28,7 +28,7 @@ public class PopupRankUp : MonoBehaviour {
 	// Animation Call
 	void startAnimation() {
 		
-		int l_rankIndex = 0;
+		int l_rankIndex = mainPopups.mainBoard.getRankIndex(mainPopups.mainBoard.getLevelsUnlocked());
 		if(l_rankIndex < 0) l_rankIndex = 0;
 		
 		rankSprite.GetComponent<SpriteRenderer>().sprite = mainPopups.mainBoard.rankSprites[l_rankIndex];

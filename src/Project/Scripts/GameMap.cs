@@ -108,6 +108,9 @@ public class GameMap : MonoBehaviour {
 				
 				mainBoard.startPlaySfx(mainBoard.audioSfxLevelUnlock);
 			}
+			if (mainBoard.getRankIndex(mainBoard.doUnlockLevel) != mainBoard.getRankIndex(mainBoard.doUnlockLevel - 1)) {
+				mainBoard.mainPopups.clickButton("newRank");
+			}
 			mainBoard.doUnlockLevel = -1;
 		}
 	}
