@@ -11,12 +11,15 @@ public static class Host
 {
 	public const float frameTime = 1f / 30f;
 	const int settleFrames = 10;
+	// the loading texts shown while the last command's frames ran
+	static readonly List<string> s_loading = new List<string>();
 
 	public const string usage = "commands: click NAME | tap X Y | swipe X Y left|right|up|down | double X Y | arrow left|right|up|down | key escape | wait SECONDS | quit";
 
 	public static void start(string p_dataPath = null)
 	{
 		EngineDriver.reset();
+		s_loading.Clear();
 		EngineDriver.persistentDataPath = p_dataPath;
 		Scenes.register();
 		EngineDriver.loadFirstScene("scene_intro");
@@ -25,7 +28,12 @@ public static class Host
 
 	public static void frames(int p_count)
 	{
-		for (int i = 0; i < p_count && !EngineDriver.isQuit; i++) EngineDriver.step(frameTime);
+		for (int i = 0; i < p_count && !EngineDriver.isQuit; i++) {
+			EngineDriver.step(frameTime);
+			GameObject l_loading = EngineDriver.liveObjects.FirstOrDefault(o => o.name == "panelLoading" && o.activeInHierarchy);
+			string l_progress = l_loading != null ? l_loading.GetComponent<PanelLoading>().textProgress.text : null;
+			if (!string.IsNullOrEmpty(l_progress) && (s_loading.Count == 0 || s_loading[s_loading.Count - 1] != l_progress)) s_loading.Add(l_progress);
+		}
 	}
 
 	public static void wait(float p_seconds) => frames(Mathf.RoundToInt(p_seconds / frameTime));
@@ -132,8 +140,8 @@ public static class Host
 		StringBuilder l_screen = new StringBuilder();
 		if (EngineDriver.isQuit) return "the game has quit\n";
 		l_screen.AppendLine("[" + Application.loadedLevelName + "]");
-		GameObject l_loading = EngineDriver.liveObjects.FirstOrDefault(o => o.name == "panelLoading" && o.activeInHierarchy);
-		if (l_loading != null) l_screen.AppendLine("loading " + l_loading.GetComponent<PanelLoading>().textProgress.text);
+		if (s_loading.Count > 0) l_screen.AppendLine("loading " + string.Join(" ", s_loading));
+		s_loading.Clear();
 		GameObject l_mainBoardGo = GameObject.Find("mainBoard");
 		MainBoard l_mainBoard = l_mainBoardGo != null ? l_mainBoardGo.GetComponent<MainBoard>() : null;
 		if (l_mainBoard == null) return l_screen.ToString();
@@ -158,6 +166,8 @@ public static class Host
 			l_screen.Append("popup " + l_popup.name + ": " + texts(l_popup));
 			int l_stars = descendants(l_popup).Count(o => o.name.StartsWith("bigStar") && o.activeInHierarchy);
 			if (l_popup.GetComponent<PopupWonGame>() != null || l_popup.GetComponent<PopupLevelInfo>() != null) l_screen.Append(" | stars " + l_stars);
+			if (l_popup.GetComponent<PopupLevelInfo>() is PopupLevelInfo l_levelInfo) l_screen.Append(" | rankSprite shows " + l_levelInfo.rankSprite.sprite.name);
+			if (l_popup == l_popups.popupTutor) l_screen.Append("shows " + l_popup.GetComponent<SpriteRenderer>().sprite.name);
 			if (l_popup.GetComponent<PopupSettings>() is PopupSettings l_settings) {
 				GameObject l_selected = l_settings.langButtons.FirstOrDefault(b => b.transform.position == l_settings.activeLangSelecter.transform.position);
 				l_screen.Append(" | selected " + (l_selected != null ? l_selected.name : "none"));
@@ -223,8 +233,9 @@ public static class Host
 		} else if (l_board.targetType.Equals("score")) {
 			l_game.Append("score left " + l_board.getTotalTarget());
 		} else {
+			int l_comboNumber = p_mainBoard.levelTargetComboDiceNumber[p_mainBoard.selectedLevel];
 			l_game.Append("combo of " + p_mainBoard.levelTargetComboDiceCount[p_mainBoard.selectedLevel] + " with "
-				+ p_mainBoard.levelTargetComboDiceNumber[p_mainBoard.selectedLevel] + "s, " + (l_board.getTotalTarget() == 0 ? "done" : "to do"));
+				+ (l_comboNumber > 1 ? l_comboNumber + "s" : "any number") + ", " + (l_board.getTotalTarget() == 0 ? "done" : "to do"));
 		}
 		l_game.AppendLine();
 		string[,] l_cells = new string[Scenes.columns + 1, Scenes.rows + 1];

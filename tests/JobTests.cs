@@ -29,15 +29,10 @@ public class JobTests
 
 		Host.start(Play.dataPath);
 		Assert.Equal("scene_starter", Application.loadedLevelName);
-		bool l_sawLoading = false;
-		for (int i = 0; i < 30 && Application.loadedLevelName != "scene_home"; i++) {
-			Host.frames(1);
-			l_sawLoading |= Play.screen.Contains("loading ");
-		}
-		Host.wait(0.5f);
-		Assert.True(l_sawLoading);
-		Assert.Contains("home: ", Play.screen);
-		Assert.Contains("totalScoreValue \"1,500\"", Play.screen);
+		Host.wait(1);
+		string l_screen = Play.screen;
+		Assert.Contains("loading 0% 15% 30% 45% 60% 75% 90%", l_screen);
+		Assert.Contains("totalScoreValue \"1,500\"", l_screen);
 	}
 
 	[Fact]
