@@ -143,6 +143,12 @@ public class JobTests
 		Play.run("tap " + (l_from.x + 4) + " " + (5 - l_from.y), "arrow left");
 		Assert.Equal(l_from + Vector3.left, l_dice.transform.position);
 		Assert.Equal(l_moves - 1, l_board.counterMove);
+		// a slow frame (a fifth of a second) in the middle of a roll still ends it on the next cell
+		EngineDriver.setAxis("Horizontal", 1);
+		Host.frames(1);
+		EngineDriver.step(0.2f);
+		Host.frames(10);
+		Assert.Equal(l_from, l_dice.transform.position);
 
 		GroundObj l_empty = l_board.grounds.Find(g => g.activeDice == null && g.activeItem == null);
 		Vector3 l_cell = l_empty.transform.position;

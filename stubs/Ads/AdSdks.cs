@@ -31,6 +31,7 @@ namespace GoogleMobileAds.Api
 		readonly string m_adUnitId;
 		public BannerView(string p_adUnitId, AdSize p_size, AdPosition p_position) { m_adUnitId = p_adUnitId; }
 		public void LoadAd(AdRequest p_request) => Debug.Log("GoogleMobileAds: banner requested, none loaded (" + m_adUnitId + ")");
+		public void Destroy() => Debug.Log("GoogleMobileAds: banner destroyed (" + m_adUnitId + ")");
 	}
 }
 

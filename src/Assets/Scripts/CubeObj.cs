@@ -65,7 +65,7 @@ public class CubeObj : MonoBehaviour {
         if (targetAngle - currentAngle < currentAngle)
         {
             print("current:"+ currentAngle+", target:" + targetAngle + ", left:" + (targetAngle - currentAngle));
-            currentAngle = targetAngle - currentAngle;
+            currentAngle = targetAngle;
             transform.RotateAround(rotationPoint, rotationAxis, currentAngle);
             transform.position = new Vector3(Mathf.Round(transform.position.x), Mathf.Round(transform.position.y), Mathf.Round(transform.position.z));
             float newZ = Mathf.Round(transform.rotation.eulerAngles.z / 90.0f) * 90.0f;

@@ -111,6 +111,7 @@ public class DiceObj : MonoBehaviour
         if (destroyCountdown != prevDestroyCountdown)
         {
             GetComponent<Animator>().SetInteger("destroyCountdown", destroyCountdown);
+            prevDestroyCountdown = destroyCountdown;
         }
 
         if (isMoving) move();
@@ -124,7 +125,6 @@ public class DiceObj : MonoBehaviour
         {
             destroyCountdown = 0;
         }
-        prevDestroyCountdown = destroyCountdown;
     }
 
     public void LateUpdate()
@@ -213,7 +213,7 @@ public class DiceObj : MonoBehaviour
         float currentAngle = rotationDegree * Time.deltaTime;
         if (targetAngle - currentAngle < currentAngle)
         {
-            currentAngle = targetAngle - currentAngle;
+            currentAngle = targetAngle;
             transform.RotateAround(rotationPoint, rotationAxis, currentAngle);
             transform.position = new Vector3(Mathf.Round(transform.position.x), Mathf.Round(transform.position.y), Mathf.Round(transform.position.z));
             float newZ = Mathf.Round(transform.rotation.eulerAngles.z / 90.0f) * 90.0f;

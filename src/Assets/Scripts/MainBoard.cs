@@ -464,7 +464,7 @@ public class MainBoard : MonoBehaviour
 	private void loadGameSettings() {
 		try{
 			if (File.Exists(gameSettingsSavePath)){
-				BinaryFormatter bf = new BinaryFormatter();FileStream file = File.Open(gameSettingsSavePath, FileMode.Open);
+				BinaryFormatter bf = new BinaryFormatter();using FileStream file = File.Open(gameSettingsSavePath, FileMode.Open);
 				gameSettings = (GameSettings)bf.Deserialize(file);file.Close();
 			}else{string letLanguage = Application.systemLanguage.ToString();
 				if(letLanguage.ToLower().Contains("mongol")){
@@ -481,7 +481,7 @@ public class MainBoard : MonoBehaviour
 	}
 	public void saveGameSettings() {
 		try{
-			BinaryFormatter bf = new BinaryFormatter();FileStream file = File.Create(gameSettingsSavePath);
+			BinaryFormatter bf = new BinaryFormatter();using FileStream file = File.Create(gameSettingsSavePath);
 			bf.Serialize(file, gameSettings);file.Close();
 		}catch(Exception e){
 			displayError = e.ToString();
@@ -491,7 +491,7 @@ public class MainBoard : MonoBehaviour
 	private void loadGameData() {
 		try{
 				if (File.Exists(gameDataSavePath)){ 
-				BinaryFormatter bf = new BinaryFormatter();FileStream file = File.Open(gameDataSavePath, FileMode.Open);
+				BinaryFormatter bf = new BinaryFormatter();using FileStream file = File.Open(gameDataSavePath, FileMode.Open);
 					gameData = (GameData)bf.Deserialize(file);
 					file.Close();
 			}
@@ -502,7 +502,7 @@ public class MainBoard : MonoBehaviour
 	
 	public void saveGameData() {
 		try{
-			BinaryFormatter bf = new BinaryFormatter();FileStream file = File.Create(gameDataSavePath);
+			BinaryFormatter bf = new BinaryFormatter();using FileStream file = File.Create(gameDataSavePath);
 			bf.Serialize(file, gameData);
 			file.Close();
 		}catch(Exception e){
@@ -512,7 +512,7 @@ public class MainBoard : MonoBehaviour
 	private void loadPlayerData() {
 		try{
 			if (File.Exists(playerDataSavePath)){ 
-				BinaryFormatter bf = new BinaryFormatter();FileStream file = File.Open(playerDataSavePath, FileMode.Open);
+				BinaryFormatter bf = new BinaryFormatter();using FileStream file = File.Open(playerDataSavePath, FileMode.Open);
 				playerData = (PlayerData)bf.Deserialize(file);
 				file.Close();
 			}
@@ -522,7 +522,7 @@ public class MainBoard : MonoBehaviour
 	}
 	public void savePlayerData() {
 		try{
-			BinaryFormatter bf = new BinaryFormatter();FileStream file = File.Create(playerDataSavePath);
+			BinaryFormatter bf = new BinaryFormatter();using FileStream file = File.Create(playerDataSavePath);
 			bf.Serialize(file, playerData);
 			file.Close();
 		}catch(Exception e){

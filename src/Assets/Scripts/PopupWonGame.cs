@@ -25,7 +25,7 @@ public class PopupWonGame : MonoBehaviour {
 	private bool isGivenStars;
 	
 	// Use this for initialization
-	void Start () {
+	void startPopup () {
 
 		isGivenStars = false;
 
@@ -72,7 +72,7 @@ public class PopupWonGame : MonoBehaviour {
 	}
 	
 	void OnEnable() {
-		Start ();
+		startPopup ();
 	}
 
 	public void startStarAnimation() {

@@ -130,10 +130,10 @@ public class TextDictionary : MonoBehaviour
 		text_translation[i] = "Buy or get free lives \n to play Now!|Нэмэлт амь аваад \n яг одоо тоглоорой!|Получите бесплатный жизнь \n и играйте сейчас!|CN|KR|JP|FR|ES";
 		i++;
 		text_value[i] = "textDesc-extraTimeUp";
-		text_translation[i] = "Get more time \n to continue!|Нэмэлт цаг аваад \n үргэлжлүүлээрэй!|Получите доп. ход, \n и продолжите! |CN|KR|JP|FR|ES";
+		text_translation[i] = "Get more time \n to continue!|Нэмэлт цаг аваад \n үргэлжлүүлээрэй!|Получите доп. время, \n и продолжите! |CN|KR|JP|FR|ES";
 		i++;
 		text_value[i] = "textDesc-extraMoveUp";
-		text_translation[i] = "Get more move \n to continue!|Нэмэлт нүүдэл аваад \n үргэлжлүүлээрэй!|Получите доп. время, \n и продолжите!|CN|KR|JP|FR|ES";
+		text_translation[i] = "Get more move \n to continue!|Нэмэлт нүүдэл аваад \n үргэлжлүүлээрэй!|Получите доп. ход, \n и продолжите!|CN|KR|JP|FR|ES";
 		i++;
 		text_value [i] = "textOutOfLife";
 		text_translation [i] = "Out of life!|Амь дууслаа|Нет жизнь!|CN|KR|JP|FR|ES";

@@ -38,6 +38,7 @@ public class AdManager : MonoBehaviour
     private string AdmobInterstitialID = "YOUR_ADMOB_INTERSTITIAL_ID";
      
 	private InterstitialAd interstitial;
+	private BannerView bannerView;
 	private bool isShownInterstitial = false;
 	
 	private string prevSceneName;
@@ -133,7 +134,11 @@ public class AdManager : MonoBehaviour
 	{    	
         string adUnitId = AdmobBannerID;
 		
-		BannerView bannerView = new BannerView (adUnitId, AdSize.Banner, AdPosition.Bottom);
+		if (bannerView != null)
+		{
+			bannerView.Destroy ();
+		}
+		bannerView = new BannerView (adUnitId, AdSize.Banner, AdPosition.Bottom);
 		
 		AdRequest request = new AdRequest.Builder ().Build ();
 

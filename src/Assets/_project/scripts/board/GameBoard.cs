@@ -926,7 +926,7 @@ public class GameBoard : MonoBehaviour {
                     isBase = false;
 
                     for (int irock = 0; irock < mainBoard.levelItemRockCount[mainBoard.selectedLevel]; irock++) {
-                        int randomIndex = Random.Range(0, emptyGrounds.Count - 1);
+                        int randomIndex = Random.Range(0, emptyGrounds.Count);
                         g = emptyGrounds[randomIndex];
 
                         addNewRock(g.transform.position);
@@ -939,7 +939,7 @@ public class GameBoard : MonoBehaviour {
 
                 for (int iadd = 0; iadd < everyXAmountCounter; iadd++) {
                     if (emptyGrounds.Count > 0) {
-                        int randomIndex = Random.Range(0, emptyGrounds.Count - 1);
+                        int randomIndex = Random.Range(0, emptyGrounds.Count);
                         g = emptyGrounds[randomIndex];
 
                         float nextStar = (float)mainBoard.levelTargetStarScore[mainBoard.selectedLevel] / maxStars;
