@@ -83,7 +83,7 @@ public static class Host
 			default:
 				return usage;
 			}
-		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException) {
+		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is OverflowException || e is ArgumentException) {
 			return usage;
 		}
 		frames(settleFrames);
