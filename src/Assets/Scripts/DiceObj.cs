@@ -448,7 +448,7 @@ public class DiceObj : MonoBehaviour
     {
         isDestroying = true;
         scoreMultipler = sameDicesCount - activeNumber + 1;
-        destroyScore = getActiveScore() * 1.0f * scoreMultipler * 1.0f * ((activeNumber*1.0f)/((sameDicesCount*1.0f))) * 1.0f;
+        destroyScore = getActiveScore() * scoreMultipler * ((float)activeNumber / sameDicesCount);
         GetComponent<Animator>().SetBool("isDestroy", isDestroying);
         if (ready2reset)
         {

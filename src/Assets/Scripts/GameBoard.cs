@@ -398,11 +398,11 @@ public class GameBoard : MonoBehaviour {
 
         timerSecond = 0f;
         timerEndAt = mainBoard.levelTime2Complete[mainBoard.selectedLevel];
-        timerExtra = (timerEndAt * (float)mainBoard.extraTimePercent) / 100f;
+        timerExtra = (timerEndAt * mainBoard.extraTimePercent) / 100f;
 
         totalMoves = mainBoard.levelMove2Complete[mainBoard.selectedLevel];
         counterMove = totalMoves;
-        counterExtraMove = Mathf.FloorToInt((counterMove * (float)mainBoard.extraMovePercent) / 100f);
+        counterExtraMove = Mathf.FloorToInt((counterMove * mainBoard.extraMovePercent) / 100f);
 
         gameMode = mainBoard.levelGameMode[mainBoard.selectedLevel];
         targetType = mainBoard.levelTargetType[mainBoard.selectedLevel];
@@ -505,7 +505,7 @@ public class GameBoard : MonoBehaviour {
                 isShownLost = true;
             }
         } else if (gameMode.Equals("timer")) {
-            if ((float)timerSecond >= (float)timerEndAt && !mainBoard.isTimeUp) {
+            if (timerSecond >= timerEndAt && !mainBoard.isTimeUp) {
                 mainBoard.isTimeUp = true;
 
                 //---MAKE SOUND && PLAY TIME UP ANIM-------
@@ -886,7 +886,7 @@ public class GameBoard : MonoBehaviour {
             return;
         }
 
-        if ((float)currentSecond < (float)everyXSecond) {
+        if (currentSecond < everyXSecond) {
             if (mainBoard.mainPopups.slideCoinUp.isOn) {
             } else {
                 currentSecond += Time.deltaTime;
@@ -942,7 +942,7 @@ public class GameBoard : MonoBehaviour {
                         int randomIndex = Random.Range(0, emptyGrounds.Count);
                         g = emptyGrounds[randomIndex];
 
-                        float nextStar = (float)mainBoard.levelTargetStarScore[mainBoard.selectedLevel] / maxStars;
+                        float nextStar = mainBoard.levelTargetStarScore[mainBoard.selectedLevel] / maxStars;
                         if (givenStars * nextStar <= gameScore && givenStars < maxStars) {
                             addNewItem(g.transform.position);
                             givenStars++;

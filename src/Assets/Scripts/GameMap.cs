@@ -18,7 +18,7 @@ public class GameMap : MonoBehaviour {
 		int selectedTiles = 8;
 		float selectedTilesFloat = 8.0f;
 		int totalRanks = totalTilesPerRank * selectedTiles;
-		totalRanks = (int)mainBoard.getLevelsUnlocked();
+		totalRanks = mainBoard.getLevelsUnlocked();
 		if (totalRanks <= totalTilesPerRank) {
 			totalRanks = (mainBoard.getRankIndex(totalRanks) + 1) * totalTilesPerRank + 1;
 		} else {

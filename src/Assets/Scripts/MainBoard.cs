@@ -294,7 +294,7 @@ public class MainBoard : MonoBehaviour
 		//
 		if (rankIndex == 0) {
 			//easy to learn
-			fixedLevel =  Mathf.Clamp(p_levelNumber - 1 - (int)totalTutorials, 0, 31);
+			fixedLevel =  Mathf.Clamp(p_levelNumber - 1 - totalTutorials, 0, 31);
 		} else {
 			int step = Mathf.FloorToInt((p_levelNumber - 1) / levelTemplate.levelTemplates.Count);
 			fixedLevel = (p_levelNumber - 1) - (step * levelTemplate.levelTemplates.Count);
@@ -332,11 +332,11 @@ public class MainBoard : MonoBehaviour
 		levelTargetNumber5 [p_levelNumber] = ilevelTemplate [5];
 		levelTargetNumber6 [p_levelNumber] = ilevelTemplate [6];
 		//
-		if((int)levelTargetNumber2[p_levelNumber] > 0) {levelTargetNumber2 [p_levelNumber] = Mathf.RoundToInt ((int)levelTargetNumber2 [p_levelNumber] * l_levelMultiplier);}
-		if((int)levelTargetNumber3[p_levelNumber] > 0) {levelTargetNumber3 [p_levelNumber] = Mathf.RoundToInt ((int)levelTargetNumber3 [p_levelNumber] * l_levelMultiplier);}
-		if((int)levelTargetNumber4[p_levelNumber] > 0) {levelTargetNumber4 [p_levelNumber] = Mathf.RoundToInt ((int)levelTargetNumber4 [p_levelNumber] * l_levelMultiplier);}
-		if((int)levelTargetNumber5[p_levelNumber] > 0) {levelTargetNumber5 [p_levelNumber] = Mathf.RoundToInt ((int)levelTargetNumber5 [p_levelNumber] * l_levelMultiplier);}
-		if((int)levelTargetNumber6[p_levelNumber] > 0) {levelTargetNumber6 [p_levelNumber] = Mathf.RoundToInt ((int)levelTargetNumber6 [p_levelNumber] * l_levelMultiplier);}
+		if(levelTargetNumber2[p_levelNumber] > 0) {levelTargetNumber2 [p_levelNumber] = Mathf.RoundToInt (levelTargetNumber2 [p_levelNumber] * l_levelMultiplier);}
+		if(levelTargetNumber3[p_levelNumber] > 0) {levelTargetNumber3 [p_levelNumber] = Mathf.RoundToInt (levelTargetNumber3 [p_levelNumber] * l_levelMultiplier);}
+		if(levelTargetNumber4[p_levelNumber] > 0) {levelTargetNumber4 [p_levelNumber] = Mathf.RoundToInt (levelTargetNumber4 [p_levelNumber] * l_levelMultiplier);}
+		if(levelTargetNumber5[p_levelNumber] > 0) {levelTargetNumber5 [p_levelNumber] = Mathf.RoundToInt (levelTargetNumber5 [p_levelNumber] * l_levelMultiplier);}
+		if(levelTargetNumber6[p_levelNumber] > 0) {levelTargetNumber6 [p_levelNumber] = Mathf.RoundToInt (levelTargetNumber6 [p_levelNumber] * l_levelMultiplier);}
 		//
 		levelTargetScore [p_levelNumber] = Mathf.Round (ilevelTemplate [7] * l_levelMultiplier);
 		levelTargetComboDiceCount [p_levelNumber] = Mathf.RoundToInt (Mathf.Clamp (ilevelTemplate [8] * l_levelMultiplier, min_combo, max_combo));
@@ -441,18 +441,18 @@ public class MainBoard : MonoBehaviour
 		} else {
 			totalTargetDiceCount3 = levelTargetComboDiceCount [p_levelNumber] + levelTargetComboDiceNumber [p_levelNumber] - 1;
 		}
-		if((int)levelItemRockCount[p_levelNumber] > 0){
+		if(levelItemRockCount[p_levelNumber] > 0){
 			totalTargetDiceCount4 = levelItemRockCount [p_levelNumber];
 		}
-		if((int)levelItemIceCount[p_levelNumber] > 0){
+		if(levelItemIceCount[p_levelNumber] > 0){
 			totalTargetDiceCount5 = levelItemIceCount [p_levelNumber];
 		}
 		int totalTargetDice = totalTargetDiceCount + totalTargetDiceCount2 + totalTargetDiceCount3 + totalTargetDiceCount4 + totalTargetDiceCount5;
 		//KISMET->REWARD-SCORE-MINUMUM-1x50
-		if ((float)levelTargetScore [p_levelNumber] <= 0) {
+		if (levelTargetScore [p_levelNumber] <= 0) {
 			levelTargetScore [p_levelNumber] = totalTargetDice * oneDiceScore;
 		}
-		levelTargetStarScore [p_levelNumber] = (float) levelTargetScore [p_levelNumber] * 2;
+		levelTargetStarScore [p_levelNumber] = levelTargetScore [p_levelNumber] * 2;
 		//SMART-BONUS-BEFORE-COMPLETE-SECONDS
 		levelBonusSecond [p_levelNumber] = Mathf.Clamp (max_bonusSecond * l_levelDivider, min_bonusSecond, max_bonusSecond);
 		//PLAY-TIME-AVAILABLE-FOR-LEVEL

@@ -22,7 +22,7 @@ public class MapButton : MonoBehaviour {
 		}
 		//check unLock
 		if (gameMap.mainBoard.gameData.levelIsUnLocked.Count > levelNumber) {
-			isUnLocked = (bool)gameMap.mainBoard.gameData.levelIsUnLocked[levelNumber];
+			isUnLocked = gameMap.mainBoard.gameData.levelIsUnLocked[levelNumber];
 		} else {
 			isUnLocked = false;
 		}
@@ -45,7 +45,7 @@ public class MapButton : MonoBehaviour {
 			} else {
 				GetComponent<SpriteRenderer>().sprite = spriteUnlocked;
 				if (levelNumber <= gameMap.mainBoard.totalTutorials) {
-					if ((bool)gameMap.mainBoard.gameData.levelIsUnLocked[levelNumber + 1]) {
+					if (gameMap.mainBoard.gameData.levelIsUnLocked[levelNumber + 1]) {
 						GetComponent<SpriteRenderer>().sprite = spriteLearned;
 						GetComponent<CircleCollider2D>().enabled = false;
 						star1.SetActive(false);

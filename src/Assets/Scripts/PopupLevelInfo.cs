@@ -38,7 +38,7 @@ public class PopupLevelInfo : MonoBehaviour {
 		
 		textScore.text = mainPopups.mainBoard.gameData.levelBestScore[l_levelIndex].ToString("n0");
 		
-		scorePercent = (float)mainPopups.mainBoard.gameData.levelBestScore[l_levelIndex]/(float)mainPopups.mainBoard.levelTargetStarScore[l_levelIndex];
+		scorePercent = mainPopups.mainBoard.gameData.levelBestScore[l_levelIndex]/mainPopups.mainBoard.levelTargetStarScore[l_levelIndex];
 		bigStar1.SetActive(scorePercent >= 0.2f);
 		bigStar2.SetActive(scorePercent >= 0.6f);
 		bigStar3.SetActive(scorePercent >= 0.9f);

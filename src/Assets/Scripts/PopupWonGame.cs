@@ -76,7 +76,7 @@ public class PopupWonGame : MonoBehaviour {
 	}
 
 	public void startStarAnimation() {
-		scorePercent = (float)mainPopups.mainBoard.lastScore/(float)mainPopups.mainBoard.levelTargetStarScore[mainPopups.mainBoard.selectedLevel];
+		scorePercent = mainPopups.mainBoard.lastScore/mainPopups.mainBoard.levelTargetStarScore[mainPopups.mainBoard.selectedLevel];
 
 		GetComponent<Animation>().Play("animGiveBigStars");
 	}

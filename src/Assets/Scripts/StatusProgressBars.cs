@@ -56,12 +56,12 @@ public class StatusProgressBars : MonoBehaviour {
 			if(timerProgressBar.fillAmount > 0.05f) {
 				float l_progressAmount = 0.2f*Time.deltaTime;
 				
-				gameBoard.addScore((float)gameBoard.mainBoard.levelTargetStarScore[gameBoard.mainBoard.selectedLevel] * l_progressAmount);
+				gameBoard.addScore(gameBoard.mainBoard.levelTargetStarScore[gameBoard.mainBoard.selectedLevel] * l_progressAmount);
 				
 				timerProgressBar.fillAmount -= l_progressAmount;
 			} else {
 
-				gameBoard.addScore((float)gameBoard.mainBoard.levelTargetStarScore[gameBoard.mainBoard.selectedLevel] * timerProgressBar.fillAmount);
+				gameBoard.addScore(gameBoard.mainBoard.levelTargetStarScore[gameBoard.mainBoard.selectedLevel] * timerProgressBar.fillAmount);
 						
 				timerProgressBar.fillAmount = 0f;
 				
@@ -74,12 +74,12 @@ public class StatusProgressBars : MonoBehaviour {
 				
 				float l_progressAmount = 0.2f*Time.deltaTime;
 				
-				gameBoard.addScore((float)gameBoard.mainBoard.levelTargetStarScore[gameBoard.mainBoard.selectedLevel] * l_progressAmount);
+				gameBoard.addScore(gameBoard.mainBoard.levelTargetStarScore[gameBoard.mainBoard.selectedLevel] * l_progressAmount);
 				
 				moveProgressBar.fillAmount -= l_progressAmount;
 			} else {
 
-				gameBoard.addScore((float)gameBoard.mainBoard.levelTargetStarScore[gameBoard.mainBoard.selectedLevel] * moveProgressBar.fillAmount);
+				gameBoard.addScore(gameBoard.mainBoard.levelTargetStarScore[gameBoard.mainBoard.selectedLevel] * moveProgressBar.fillAmount);
 						
 				moveProgressBar.fillAmount = 0f;
 				

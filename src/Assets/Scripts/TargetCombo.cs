@@ -22,10 +22,10 @@ public class TargetCombo : MonoBehaviour {
 		int l_cachedComboNumber = -1; // get combo number
 		
 		if(gameBoard != null) {
-			l_cachedComboNumber = (int)gameBoard.mainBoard.levelTargetComboDiceNumber[gameBoard.mainBoard.selectedLevel];
+			l_cachedComboNumber = gameBoard.mainBoard.levelTargetComboDiceNumber[gameBoard.mainBoard.selectedLevel];
 			targetCombo.text = gameBoard.mainBoard.levelTargetComboDiceCount[gameBoard.mainBoard.selectedLevel]+string.Empty;
 		} else {
-			l_cachedComboNumber = (int)mainBoard.levelTargetComboDiceNumber[mainBoard.selectedLevel];
+			l_cachedComboNumber = mainBoard.levelTargetComboDiceNumber[mainBoard.selectedLevel];
 			targetCombo.text = mainBoard.levelTargetComboDiceCount[mainBoard.selectedLevel]+string.Empty;
 		}
 		

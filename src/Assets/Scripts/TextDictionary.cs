@@ -315,8 +315,8 @@ public class TextDictionary : MonoBehaviour
 		if (index > -1) {
 				returnText = text_translation [index];
 				string[] splitReturn = returnText.Split ('|');
-				if (!splitReturn [(int)mainBoard.gameSettings.langIndex].Trim ().Equals (string.Empty)) {
-					returnText = splitReturn [(int)mainBoard.gameSettings.langIndex];
+				if (!splitReturn [mainBoard.gameSettings.langIndex].Trim ().Equals (string.Empty)) {
+					returnText = splitReturn [mainBoard.gameSettings.langIndex];
 				}
 		}
 		return returnText;
