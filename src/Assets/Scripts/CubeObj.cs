@@ -68,7 +68,6 @@ public class CubeObj : MonoBehaviour {
             currentAngle = targetAngle;
             transform.RotateAround(rotationPoint, rotationAxis, currentAngle);
             transform.position = new Vector3(Mathf.Round(transform.position.x), Mathf.Round(transform.position.y), Mathf.Round(transform.position.z));
-            float newZ = Mathf.Round(transform.rotation.eulerAngles.z / 90.0f) * 90.0f;
             transform.rotation = Quaternion.Euler(
                     new Vector3(Mathf.Round(transform.eulerAngles.x / 90.0f) * 90.0f,
                                 Mathf.Round(transform.eulerAngles.y / 90.0f) * 90.0f,

@@ -185,8 +185,7 @@ public class DiceObj : MonoBehaviour
 
         if (targetGround == null || targetGround.activeDice!=null || targetGround.activeItem != null )
         {
-            bool loop = true;
-            gameBoard.mainBoard.startPlaySfx(gameBoard.mainBoard.audioSfxMoveFail, loop);
+            gameBoard.mainBoard.startPlaySfx(gameBoard.mainBoard.audioSfxMoveFail, true);
             return;
         }
         targetAngle = 90.0f;
@@ -216,7 +215,6 @@ public class DiceObj : MonoBehaviour
             currentAngle = targetAngle;
             transform.RotateAround(rotationPoint, rotationAxis, currentAngle);
             transform.position = new Vector3(Mathf.Round(transform.position.x), Mathf.Round(transform.position.y), Mathf.Round(transform.position.z));
-            float newZ = Mathf.Round(transform.rotation.eulerAngles.z / 90.0f) * 90.0f;
             transform.rotation = Quaternion.Euler(
                     new Vector3(Mathf.Round(transform.eulerAngles.x / 90.0f) * 90.0f,
                                 Mathf.Round(transform.eulerAngles.y / 90.0f) * 90.0f,
@@ -285,7 +283,6 @@ public class DiceObj : MonoBehaviour
     private void defineNumber()
     {
         activeNumber = 0;
-        int i=0;
         foreach (GameObject obj in sideNumbers)
         {
             if (obj.transform.position.z > -1)
@@ -293,7 +290,6 @@ public class DiceObj : MonoBehaviour
                 if (obj.transform.position.z <= -0.1f)
                 {
                     activeNumber = int.Parse(obj.tag);
-                    i = System.Array.IndexOf(sideNumbers, obj);
                     break;
                 }
             }

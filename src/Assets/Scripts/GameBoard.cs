@@ -1118,7 +1118,7 @@ public class GameBoard : MonoBehaviour {
     }
 
     public void addEffectSnow(Vector3 p_position) {
-        EffectExplode eef = Instantiate(prefabEffectSnow, p_position, Quaternion.identity) as EffectExplode;
+        Instantiate(prefabEffectSnow, p_position, Quaternion.identity);
     }
 
     public void addEffectScoreMultiply(DiceObj p_dice) {

@@ -15,10 +15,8 @@ public class GameMap : MonoBehaviour {
 		mainBoard = GameObject.Find("mainBoard").GetComponent<MainBoard>();
 		int totalTilesPerRank = 32;
 		
-		int selectedTiles = 8;
 		float selectedTilesFloat = 8.0f;
-		int totalRanks = totalTilesPerRank * selectedTiles;
-		totalRanks = mainBoard.getLevelsUnlocked();
+		int totalRanks = mainBoard.getLevelsUnlocked();
 		if (totalRanks <= totalTilesPerRank) {
 			totalRanks = (mainBoard.getRankIndex(totalRanks) + 1) * totalTilesPerRank + 1;
 		} else {

@@ -29,8 +29,7 @@ public class ItemCoin : ItemObj {
 	}
 	
 	public void setCoinPosition(Vector3 p_position) {
-		Vector3 position = new Vector3(p_position.x, p_position.y, p_position.z);
-		coinPositions.Add (position);
+		coinPositions.Add (p_position);
 		isDestroy = true;
 	}
 }

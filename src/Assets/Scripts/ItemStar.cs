@@ -66,7 +66,6 @@ public class ItemStar : ItemObj {
 	
 	public void giveABonus(Vector3 p_position) {
 		if (isGivenBonus) return;
-		Vector3 heartPosition = new Vector3(0.0f,0.0f,0.0f);
 		if (bonusType.Equals("coinUp")) {
 			float i = 0.5f;
 			for (int index = 0; index < 10; index ++) {
@@ -84,7 +83,6 @@ public class ItemStar : ItemObj {
 	
 	public void giveAHeart(Vector3 p_position) {
 		if (isGivenBonus) return;
-		Vector3 position = new Vector3(transform.position.x, transform.position.y, p_position.z);
 		isGivenBonus = true;
 		isDestroy = true;
 	}

@@ -270,8 +270,7 @@ public class MainBoard : MonoBehaviour
 		l_levelMultiplier = 1;
 		l_levelComboDiceNumber = 0;
 		for(int i=0;i<gameData.levelBestScore.Count;i++){
-			int levelNumber = i;
-			defineGameLevel(levelNumber);
+			defineGameLevel(i);
 		}
 		print("finished at: "+Time.deltaTime+"="+levelGameMode.Length);
 		//chance for first level

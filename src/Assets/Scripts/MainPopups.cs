@@ -187,25 +187,25 @@ public class MainPopups : MonoBehaviour {
 			mainBoard.wonGame();
 			closeDialog(activePopup);
 			openDialog(popupWonGame);
-			mainBoard.gpgManager.sendEvent2GPG(("WonGame"));
+			mainBoard.gpgManager.sendEvent2GPG("WonGame");
 			break;
 		case "timeUpGame":
 			closeDialog(activePopup);
 			openDialog(popupTimeUpGame);
 			mainBoard.startPlaySfx(mainBoard.audioSfxFailed, true);
-			mainBoard.gpgManager.sendEvent2GPG(("LostTimeUp"));
+			mainBoard.gpgManager.sendEvent2GPG("LostTimeUp");
 			break;
 		case "outOfMove":
 			closeDialog(activePopup);
 			openDialog(popupOutOfMove);
 			mainBoard.startPlaySfx(mainBoard.audioSfxFailed, true);
-			mainBoard.gpgManager.sendEvent2GPG(("LostOutOfMove"));
+			mainBoard.gpgManager.sendEvent2GPG("LostOutOfMove");
 			break;
 		case "lostGame":
 			closeDialog(activePopup);
 			openDialog(popupLostGame);
 			mainBoard.startPlaySfx(mainBoard.audioSfxFailed, true);
-			mainBoard.gpgManager.sendEvent2GPG(("LostGame"));
+			mainBoard.gpgManager.sendEvent2GPG("LostGame");
 			break;
 		case "btnNextLevel":
 			closeDialog(activePopup);
@@ -299,7 +299,7 @@ public class MainPopups : MonoBehaviour {
 				clickButton("btnStartGame");
 			}
 			mainBoard.adManager.showInterstitial();
-			mainBoard.gpgManager.sendEvent2GPG(("GameRetry"));
+			mainBoard.gpgManager.sendEvent2GPG("GameRetry");
 			break;
 		case "btnGotoStart":
 			mainBoard.loadScene("scene_home");

@@ -145,16 +145,11 @@ public class PopupItemBuy : MonoBehaviour {
 		int l_buyCount = 0;
 		int l_buyPrice = 0;
 		
-		Vector3 l_startPosition = new Vector3(0f,0f,0f);
-		Sprite l_bigSprite = null;
-		
 		switch(p_setName) {
 		case "btn_buyItem_byCoin":
 			
 			l_buyCount = itemBuyCount_byCoin;
 			l_buyPrice = itemBuyPrice1;
-			
-			l_startPosition = spriteBuySet1.transform.position;
 			
 			if(l_buyPrice > mainPopups.mainBoard.playerData.totalCoin) {
 				mainPopups.clickButton ("outOfCoin");
@@ -210,8 +205,6 @@ public class PopupItemBuy : MonoBehaviour {
 		switch(buyItemName) {
 			case "extraHeartUp":
 				
-				l_bigSprite = spriteBigHeart;
-				
 				mainPopups.mainBoard.addHealth(l_buyCount);
 				l_title = mainPopups.mainBoard.GetComponent<TextDictionary>().translateNow("textItemUpExtraHeart","Item name");
 				
@@ -220,15 +213,11 @@ public class PopupItemBuy : MonoBehaviour {
 				break;
 			case "extraTimeUp":
 				
-				l_bigSprite = spriteBigExtraTime;
-				
 				mainPopups.mainBoard.addExtraTime();
 				l_title = mainPopups.mainBoard.GetComponent<TextDictionary>().translateNow("textItemUpExtraTime","Item name");
 				
 				break;
 			case "extraMoveUp":
-				
-				l_bigSprite = spriteBigExtraMove;
 				
 				mainPopups.mainBoard.addExtraMove();
 				l_title = mainPopups.mainBoard.GetComponent<TextDictionary>().translateNow("textItemUpExtraMove","Item name");

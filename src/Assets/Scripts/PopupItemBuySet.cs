@@ -210,8 +210,7 @@ public class PopupItemBuySet : MonoBehaviour {
 			}
 		}
 		
-		float l_startTimer;
-		l_startTimer = 0.5f;
+		float l_startTimer = 0.5f;
 		for(int i=0;i<l_buyCount;i++) {
 			
 			mainPopups.mainBoard.addEffectBonusUp(l_startPosition, 
