@@ -849,7 +849,7 @@ public class GameBoard : MonoBehaviour {
             return null;
         }
 
-        DiceObj d = Instantiate(prefabDice, p_position, Quaternion.identity) as DiceObj;
+        DiceObj d = Instantiate(prefabDice, p_position, Quaternion.identity);
         d.gameBoard = this;
 
         d.isBase = p_isBase;
@@ -958,7 +958,7 @@ public class GameBoard : MonoBehaviour {
     }
 
     public void addNewRock(Vector3 p_position) {
-        ItemObj item = Instantiate(prefabItemRock, p_position, Quaternion.identity) as ItemRock;
+        ItemObj item = Instantiate(prefabItemRock, p_position, Quaternion.identity);
         item.gameBoard = this;
 
         items.Add(item);
@@ -970,9 +970,9 @@ public class GameBoard : MonoBehaviour {
         ItemObj item = null;
         int gift = Random.Range(0, 2);
         if (gift == 0) {
-            item = Instantiate(prefabItemStar, p_position, Quaternion.identity) as ItemStar;
+            item = Instantiate(prefabItemStar, p_position, Quaternion.identity);
         } else {
-            item = Instantiate(prefabItemCoin, p_position, Quaternion.identity) as ItemCoin;
+            item = Instantiate(prefabItemCoin, p_position, Quaternion.identity);
         }
         item.gameBoard = this;
 
@@ -1085,7 +1085,7 @@ public class GameBoard : MonoBehaviour {
 
     public void addEffectCoinUp(Vector3 p_position, float p_coinStartTimer) {
         Vector3 pos = new Vector3(p_position.x, p_position.y, prefabEffectCoinUp.transform.position.z);
-        EffectExplode eef = Instantiate(prefabEffectCoinUp, pos, Quaternion.identity) as EffectExplode;
+        EffectExplode eef = Instantiate(prefabEffectCoinUp, pos, Quaternion.identity);
 
         mainBoard.coinList.Add(eef.gameObject);
 
@@ -1097,7 +1097,7 @@ public class GameBoard : MonoBehaviour {
 
     public void addEffectCoinPop(Vector3 p_position, float p_coinStartTimer) {
         Vector3 pos = new Vector3(p_position.x, p_position.y, prefabEffectCoinUp.transform.position.z);
-        EffectExplode eef = Instantiate(prefabEffectCoinPop, pos, Quaternion.identity) as EffectExplode;
+        EffectExplode eef = Instantiate(prefabEffectCoinPop, pos, Quaternion.identity);
 
         mainBoard.coinList.Add(eef.gameObject);
 
@@ -1108,12 +1108,12 @@ public class GameBoard : MonoBehaviour {
     }
 
     public void addExplodeTo(Vector3 p_position, Color p_color) {
-        EffectExplode eef = Instantiate(prefabEffectExplode, p_position, Quaternion.identity) as EffectExplode;
+        EffectExplode eef = Instantiate(prefabEffectExplode, p_position, Quaternion.identity);
         eef.particleExplode.startColor = p_color;
     }
 
     public void addEffectFadeCircle(Vector3 p_position, Color p_color) {
-        EffectExplode eef = Instantiate(prefabEffectFadeCircle, p_position, Quaternion.identity) as EffectExplode;
+        EffectExplode eef = Instantiate(prefabEffectFadeCircle, p_position, Quaternion.identity);
         eef.GetComponent<Animation>().GetComponent<SpriteRenderer>().color = p_color;
     }
 
@@ -1123,7 +1123,7 @@ public class GameBoard : MonoBehaviour {
 
     public void addEffectScoreMultiply(DiceObj p_dice) {
         Vector3 pos = new Vector3((p_dice.transform.position.x + 0.2f), (p_dice.transform.position.y - 0.2f), (p_dice.transform.position.z - 1f));
-        EffectExplode eef = Instantiate(prefabEffectScoreMultiply, pos, Quaternion.identity) as EffectExplode;
+        EffectExplode eef = Instantiate(prefabEffectScoreMultiply, pos, Quaternion.identity);
         eef.GetComponent<TextMesh>().text = "x" + p_dice.scoreMultipler;
     }
 }

@@ -40,7 +40,7 @@ public class GameMap : MonoBehaviour {
 				if (currentRank <= 9) {
 					xPosition -= 0.82f;
 					Vector3 headerPosition = new Vector3(0.0f, xPosition, -0.5f);
-					curMapHeader = Instantiate(prefabMapHeader, headerPosition, Quaternion.identity) as MapHeader;
+					curMapHeader = Instantiate(prefabMapHeader, headerPosition, Quaternion.identity);
 					curMapHeader.rankNumber = currentRank;
 					xPosition+=2.08f;
 					currentRank++;
@@ -49,7 +49,7 @@ public class GameMap : MonoBehaviour {
 			}
 			
 			Vector3 tilePosition = new Vector3(0.0f, xPosition, -0.1f);
-			MapTile mapTile = Instantiate(prefabMapTile, tilePosition, Quaternion.identity) as MapTile;
+			MapTile mapTile = Instantiate(prefabMapTile, tilePosition, Quaternion.identity);
 			mapTile.gameMap = this;
 			mapTile.rankNumber = curMapHeader.rankNumber;
 			for (int mapButtonIndex=0; mapButtonIndex<mapTile.mapButtons.Length; mapButtonIndex++ ) {

@@ -194,7 +194,7 @@ public class MainBoard : MonoBehaviour
 		loadGameSettings();
 		loadGameData();
 		loadPlayerData();
-		levelTemplate = Instantiate(prefabLevelTemplate) as LevelTemplate;
+		levelTemplate = Instantiate(prefabLevelTemplate);
 		prepareGameLevels();
 	}
 	private void OnLevelWasLoaded(int level)
@@ -603,7 +603,7 @@ public class MainBoard : MonoBehaviour
 				return;
 			}
 		}
-		SoundObj sfx = (SoundObj)Instantiate(prefabSoundObj);
+		SoundObj sfx = Instantiate(prefabSoundObj);
 		sfx.LoadAndPlay(p_audioClip, gameSettings.muteSound);
 		sfx.name = p_audioClip.name;
 		if(p_audioClip == audioSfxFailed || p_audioClip == audioSfxMoveFail){
@@ -738,7 +738,7 @@ public class MainBoard : MonoBehaviour
 	public void addEffectBonusUp(Vector3 p_position, string p_bonusType, float p_coinStartTimer){
 		isBonusGiving = true;
 		Vector3 newPosition = new Vector3 (p_position.x, p_position.y, prefabEffectBonusUp.transform.position.z);
-		EffectBonusUp effectItem = Instantiate(prefabEffectBonusUp, newPosition, Quaternion.identity) as EffectBonusUp;
+		EffectBonusUp effectItem = Instantiate(prefabEffectBonusUp, newPosition, Quaternion.identity);
 		effectItem.mainBoard = this;
 		effectItem.bonusType = p_bonusType;
 		effectItem.startTimer = p_coinStartTimer;
