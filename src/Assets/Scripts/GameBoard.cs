@@ -810,18 +810,18 @@ public class GameBoard : MonoBehaviour {
         }
 
         //MAKE SOME OF THEM RESETABLE
-        bool p_need2reset = false;
+        bool need2reset = false;
         DiceObj d = null;
         for (int i = 0; i < sameDices.Count; i++) {
             d = sameDices[i];
 
             if (d.destroyCountdown == 0) {
-                p_need2reset = true;
+                need2reset = true;
                 break;
             }
         }
 
-        return p_need2reset;
+        return need2reset;
     }
 
     void destroySameDices(DiceObj p_dice, bool p_need2reset = false) {

@@ -16,49 +16,49 @@ public class GameMap : MonoBehaviour {
 		int totalTilesPerRank = 32;
 		
 		float selectedTilesFloat = 8.0f;
-		int totalRanks = mainBoard.getLevelsUnlocked();
-		if (totalRanks <= totalTilesPerRank) {
-			totalRanks = (mainBoard.getRankIndex(totalRanks) + 1) * totalTilesPerRank + 1;
+		int totalLevels = mainBoard.getLevelsUnlocked();
+		if (totalLevels <= totalTilesPerRank) {
+			totalLevels = (mainBoard.getRankIndex(totalLevels) + 1) * totalTilesPerRank + 1;
 		} else {
-			int quotient = Mathf.FloorToInt((totalRanks - 1) / totalTilesPerRank);
-			totalRanks = (quotient + 1) * totalTilesPerRank + 1;
+			int quotient = Mathf.FloorToInt((totalLevels - 1) / totalTilesPerRank);
+			totalLevels = (quotient + 1) * totalTilesPerRank + 1;
 		}
 		
-		int totalSlides = Mathf.CeilToInt(totalRanks / selectedTilesFloat);
+		int totalSlides = Mathf.CeilToInt(totalLevels / selectedTilesFloat);
 		int currentSelectedTiles = Mathf.FloorToInt(totalTilesPerRank / selectedTilesFloat );
 	
 	
 		int currentRank = 1;
-		int m_mapButtonNumber = 1;
-		float xPosition = -2.5f;
-		bottomBound = xPosition + 2.5f;
+		int mapButtonNumber = 1;
+		float yPosition = -2.5f;
+		bottomBound = yPosition + 2.5f;
 		int i = currentSelectedTiles;
 		MapHeader curMapHeader = null;
 		MapButton prevMapButton = null;
 		for (int tile=0; tile<totalSlides; tile++ ) {
 			if (i == currentSelectedTiles) {
 				if (currentRank <= 9) {
-					xPosition -= 0.82f;
-					Vector3 headerPosition = new Vector3(0.0f, xPosition, -0.5f);
+					yPosition -= 0.82f;
+					Vector3 headerPosition = new Vector3(0.0f, yPosition, -0.5f);
 					curMapHeader = Instantiate(prefabMapHeader, headerPosition, Quaternion.identity);
 					curMapHeader.rankNumber = currentRank;
-					xPosition+=2.08f;
+					yPosition+=2.08f;
 					currentRank++;
 					i = 0;				
 				}
 			}
 			
-			Vector3 tilePosition = new Vector3(0.0f, xPosition, -0.1f);
+			Vector3 tilePosition = new Vector3(0.0f, yPosition, -0.1f);
 			MapTile mapTile = Instantiate(prefabMapTile, tilePosition, Quaternion.identity);
 			mapTile.gameMap = this;
 			mapTile.rankNumber = curMapHeader.rankNumber;
 			for (int mapButtonIndex=0; mapButtonIndex<mapTile.mapButtons.Length; mapButtonIndex++ ) {
 				MapButton mapButton = mapTile.mapButtons[mapButtonIndex];
-				mapButton.name = "mapButton"+ m_mapButtonNumber;
+				mapButton.name = "mapButton"+ mapButtonNumber;
 				mapButton.gameMap = this;
-				mapButton.levelNumber = m_mapButtonNumber;
-				if (mainBoard.gameData.levelIsUnLocked.Count >m_mapButtonNumber) {
-					mapButton.isUnLocked = mainBoard.gameData.levelIsUnLocked[m_mapButtonNumber];	
+				mapButton.levelNumber = mapButtonNumber;
+				if (mainBoard.gameData.levelIsUnLocked.Count >mapButtonNumber) {
+					mapButton.isUnLocked = mainBoard.gameData.levelIsUnLocked[mapButtonNumber];	
 				} else {
 					mapButton.isUnLocked = false;
 				}
@@ -70,14 +70,14 @@ public class GameMap : MonoBehaviour {
 				}
 				prevMapButton = mapButton;
 				
-				m_mapButtonNumber++;	
+				mapButtonNumber++;	
 			}
 			i++;	
-			xPosition+=5.0f;	
+			yPosition+=5.0f;	
 		}
 		
-		levelFooter.transform.position = new Vector3(0.0f, xPosition-2.5f, -0.1f);
-		topBound = xPosition-5.5f;
+		levelFooter.transform.position = new Vector3(0.0f, yPosition-2.5f, -0.1f);
+		topBound = yPosition-5.5f;
 	}
 	// Use this for initialization
 	void Start () {

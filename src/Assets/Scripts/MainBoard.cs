@@ -752,8 +752,8 @@ public class MainBoard : MonoBehaviour
 		if(wonScore > gameData.levelBestScore[selectedLevel]){
 			gameData.levelBestScore[selectedLevel] = wonScore;
 		}
-		int p_levelNumber = selectedLevel + 1;
-		unlockLevel(p_levelNumber);
+		int nextLevelNumber = selectedLevel + 1;
+		unlockLevel(nextLevelNumber);
 		saveGameData();
 	}
 }

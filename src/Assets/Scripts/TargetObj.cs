@@ -17,18 +17,18 @@ public class TargetObj : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		int getTargetValue = 0;
+		int targetValue = 0;
 		if (gameBoard != null) {
-			getTargetValue = gameBoard.getTarget (targetNumber);
+			targetValue = gameBoard.getTarget (targetNumber);
 		} else {
-			getTargetValue = mainBoard.getGameTarget (targetNumber);
+			targetValue = mainBoard.getGameTarget (targetNumber);
 		}
-		targetText.GetComponent<TextMesh> ().text = getTargetValue + "";
+		targetText.GetComponent<TextMesh> ().text = targetValue + "";
 		targetDone.SetActive (false);
 		targetText.SetActive (false);
-		if (getTargetValue >= 0) {
+		if (targetValue >= 0) {
 			targetSprite.GetComponent<SpriteRenderer> ().sprite = spriteActive;
-			if (getTargetValue == 0) {
+			if (targetValue == 0) {
 				targetDone.SetActive (true);
 			} else {
 				targetText.SetActive (true);

@@ -306,8 +306,8 @@ public class TextDictionary : MonoBehaviour
 		int index = -1;
 		string returnText = p_defaultText;
 		for (int i = 0; i < text_value.Length; i++) {
-			string get_value = text_value [i];
-			if (get_value == p_findText) {
+			string textValue = text_value [i];
+			if (textValue == p_findText) {
 				index = i;
 				break;
 			}
