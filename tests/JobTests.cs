@@ -1,4 +1,5 @@
-// One short test a job (../shared/design.md, section 5), each through the example's scenes and input.
+// One short test for each thing the game does, from the start to the cube's roll, each through the example's
+// scenes and input.
 using System;
 using System.IO;
 using UnityEngine;
@@ -20,7 +21,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job01_startGoesThroughTheLoadingScreenToHomeWithTheSavedScore()
+	public void startGoesThroughTheLoadingScreenToHomeWithTheSavedScore()
 	{
 		MainBoard l_mainBoard = Play.start();
 		l_mainBoard.gameData.levelBestScore[1] = 1200;
@@ -36,7 +37,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job02_theMainBoardPreparesEveryLevelFromTheTemplates()
+	public void theMainBoardPreparesEveryLevelFromTheTemplates()
 	{
 		MainBoard l_mainBoard = Play.start();
 
@@ -54,7 +55,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job03_theMapShowsEachLevelsStateAndStarsAndScrolls()
+	public void theMapShowsEachLevelsStateAndStarsAndScrolls()
 	{
 		MainBoard l_mainBoard = Play.start();
 		for (int i = 2; i <= 10; i++) l_mainBoard.gameData.levelIsUnLocked[i] = true;
@@ -81,7 +82,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job04_aMapButtonOpensTheLevelInfo()
+	public void aMapButtonOpensTheLevelInfo()
 	{
 		Play.unlockTo(11);
 		Play.run("click btnOpenMap", "wait 1", "click mapButton10");
@@ -98,7 +99,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job05_startingALevelCostsALifeAndUnlocksItsWeapon()
+	public void startingALevelCostsALifeAndUnlocksItsWeapon()
 	{
 		Play.unlockTo(6);
 		Play.openLevel(6);
@@ -127,7 +128,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job06_diceArriveRollAndAreAddedByADoubleClick()
+	public void diceArriveRollAndAreAddedByADoubleClick()
 	{
 		Play.unlockTo(10);
 		Play.openLevel(10);
@@ -157,7 +158,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job07_level1IsWonWithOneSwipeAndTheNextLevelOpens()
+	public void level1IsWonWithOneSwipeAndTheNextLevelOpens()
 	{
 		Play.start();
 		Play.openLevel(1);
@@ -177,7 +178,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job08_aFullBoardLosesAndRetryStartsAgain()
+	public void aFullBoardLosesAndRetryStartsAgain()
 	{
 		Play.unlockTo(2);
 		Play.openLevel(2);
@@ -196,7 +197,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job09_escapePausesTheGameAndGoesBack()
+	public void escapePausesTheGameAndGoesBack()
 	{
 		Play.unlockTo(10);
 		Play.openLevel(10);
@@ -219,7 +220,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job10_aWeaponSetIsBoughtForCoinsAndFliesIn()
+	public void aWeaponSetIsBoughtForCoinsAndFliesIn()
 	{
 		MainBoard l_mainBoard = Play.start();
 		l_mainBoard.playerData.weaponBomb = 0;
@@ -236,7 +237,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job11_theBombAndTheSideSwapperWorkOnTheActiveDice()
+	public void theBombAndTheSideSwapperWorkOnTheActiveDice()
 	{
 		Play.unlockTo(2);
 		Play.openLevel(2);
@@ -259,7 +260,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job12_settingsChangeTheLanguageAndSoundAndAreKept()
+	public void settingsChangeTheLanguageAndSoundAndAreKept()
 	{
 		Play.start();
 		Play.run("click btnSettings", "click btnLang2", "click btnMuteSound", "click btnSaveSettings", "wait 1");
@@ -272,7 +273,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job13_googlePlayFacebookAndTheAboutLinks()
+	public void googlePlayFacebookAndTheAboutLinks()
 	{
 		Play.start();
 		string l_log = log(() => Play.run("click btnConnect2GPG", "click btnOpenAchiements"));
@@ -289,7 +290,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job14_aWonLevelIsKeptAfterARestart()
+	public void aWonLevelIsKeptAfterARestart()
 	{
 		Play.start();
 		Play.openLevel(1);
@@ -304,7 +305,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job15_withNoLivesOnANewDayHomeGivesEightLives()
+	public void withNoLivesOnANewDayHomeGivesEightLives()
 	{
 		MainBoard l_mainBoard = Play.start();
 		l_mainBoard.playerData.totalLife = 0;
@@ -317,7 +318,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job16_aVideoPaysCoinsAndAnInterstitialFollowsAGame()
+	public void aVideoPaysCoinsAndAnInterstitialFollowsAGame()
 	{
 		Play.start();
 		Play.run("click btnOpenMap", "wait 1", "click infoCoin");
@@ -332,7 +333,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job17_aCubeRollsAQuarterTurnOntoItsEdge()
+	public void aCubeRollsAQuarterTurnOntoItsEdge()
 	{
 		Play.start();
 		GameObject l_go = new GameObject("cube");

@@ -1,4 +1,4 @@
-// The rules that the jobs rest on: level definitions, ranks, targets and combos, matching groups, scores,
+// The rules that the game rests on: level definitions, ranks, targets and combos, matching groups, scores,
 // items, lives, the shop, the retry offers, translation and the saves.
 using System;
 using System.IO;
